@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class VoxManager : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
