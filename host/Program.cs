@@ -40,7 +40,7 @@ public static class Program
         held = null;
         SceneManager.build = Scenes.Build;
         Engine.Load(0);
-        Engine.Frame();
+        Frame();
     }
 
     /// <summary>
@@ -58,8 +58,19 @@ public static class Program
         {
             said = e.Message + "\n";
         }
-        Engine.Frame();
+        Frame();
         return said + Screen();
+    }
+
+    /// <summary>
+    /// A frame, and one more after a scene load, so that the new scene shows as it starts.
+    /// </summary>
+    static void Frame()
+    {
+        int loads = Engine.loads;
+        Engine.Frame();
+        if (Engine.loads != loads)
+            Engine.Frame();
     }
 
     static string Run(string _verb, string _name, string _rest)
@@ -69,7 +80,7 @@ public static class Program
         {
             case "wait":
                 for (int i = (int)Math.Round(float.Parse(_name, CultureInfo.InvariantCulture) / Engine.step); i > 1; i--)
-                    Engine.Frame();
+                    Frame();
                 return "";
             case "release":
                 held?.OnMouseUp();

@@ -282,6 +282,11 @@ namespace UnityEngine
         public static IReadOnlyList<GameObject> Objects => objects;
 
         /// <summary>
+        /// How many scenes have loaded.
+        /// </summary>
+        public static int loads { get; private set; }
+
+        /// <summary>
         /// Ends every object, kept ones too, and starts the clock again.
         /// </summary>
         public static void Reset()
@@ -437,6 +442,7 @@ namespace UnityEngine
             SceneManager.current = SceneManager.pending;
             SceneManager.pending = -1;
             SceneManager.build(SceneManager.current);
+            loads++;
             Wake();
             EndFrame();
         }
