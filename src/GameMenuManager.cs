@@ -98,14 +98,15 @@ public class GameMenuManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The index is cast straight to astronautType. Setting canContinue releases the countdown
-    /// coroutine that waits for this choice.
+    /// The index is cast straight to astronautType; an antiTrap astronaut gets its first shield.
+    /// Setting canContinue releases the countdown coroutine that waits for this choice.
     /// </summary>
     public void TypeOfAstronaut(int _index)
     {
         this.astronaut = (astronautType)_index;
         
         this.GetComponent<GameManager>().player2.GetComponent<AstronautController>().astronaut = this.GetComponent<GameMenuManager>().astronaut;
+        this.GetComponent<GameManager>().player2.GetComponent<AstronautController>().GetShield();
  
         GetComponent<GameManager>().canContinue = true;
     }

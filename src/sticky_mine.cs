@@ -13,7 +13,7 @@ public class sticky_mine : MonoBehaviour
 
 
     /// <summary>
-    /// Only an antiTrap astronaut is affected. An active shield absorbs the hit. This assumes the
+    /// Any astronaut without an active shield is affected; an active shield absorbs the hit. This assumes the
     /// shield sits at child 0/1 and the sticky effect at child 0/2.
     /// </summary>
     public void OnTriggerEnter2D(Collider2D collision)
@@ -31,7 +31,7 @@ public class sticky_mine : MonoBehaviour
                 script.transform.GetChild(0).GetChild(1).gameObject.SetActive(false);
                 script.InitCoroutine();
             }
-            else if (script != null && script.astronaut == astronautType.antiTrap && script.shieldIsActive == false)
+            else if (script != null && script.shieldIsActive == false)
             {
                 Debug.Log("Me ralentizo");
                 InitCoroutine(script.transform.GetChild(0).GetChild(2).gameObject);

@@ -15,7 +15,7 @@ public class teleport_mine : MonoBehaviour
                 script.transform.GetChild(0).GetChild(1).gameObject.SetActive(false);
                 script.InitCoroutine();
             }
-            else if (script != null && script.astronaut == astronautType.antiTrap && script.shieldIsActive == false && script.canTeleport == true)
+            else if (script != null && script.shieldIsActive == false && script.canTeleport == true)
             {
                 Teleport(script);
             }

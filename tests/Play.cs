@@ -27,12 +27,23 @@ static class Play
     }
 
     /// <summary>
-    /// Scene 1's first start panel, after rounds of 5 s with 3 eggs.
+    /// Scene 1's first start panel, with 3 eggs.
     /// </summary>
-    public static string Game(int _rounds = 1)
+    public static string Game(int _rounds = 1, int _seconds = 5)
     {
         Menu();
-        return Do("slide rounds " + _rounds, "slide time 5", "slide eggs 3", "tap Play", "wait 1");
+        return Do("slide rounds " + _rounds, "slide time " + _seconds, "slide eggs 3", "tap Play", "wait 1");
+    }
+
+    /// <summary>
+    /// Moves the current player tile by tile with an arrow.
+    /// </summary>
+    public static string Step(string _arrow, int _tiles = 1)
+    {
+        string screen = "";
+        for (int i = 0; i < _tiles; i++)
+            screen = Do("hold " + _arrow, "release", "wait 0.3");
+        return screen;
     }
 
     public static T Get<T>(string _name) where T : Component => Program.Find<T>(_name, out _);
