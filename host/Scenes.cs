@@ -103,9 +103,10 @@ public static class Scenes
         {
             var arrow = Make(direction.ToString().ToLower(), hud);
             arrow.AddComponent<Image>();
-            arrows.Add(arrow.AddComponent<ArrowManager>());
-            arrows[arrows.Count - 1].dir = direction;
-            arrows[arrows.Count - 1].manager = game;
+            var arrowManager = arrow.AddComponent<ArrowManager>();
+            arrowManager.dir = direction;
+            arrowManager.manager = game;
+            arrows.Add(arrowManager);
         }
         menu.buttonsPanel = new[] { Make("Alien buttons", hud), Make("Astronaut buttons", hud) };
         AlienController alien = null;

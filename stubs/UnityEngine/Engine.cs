@@ -372,7 +372,10 @@ namespace UnityEngine
             }
         }
 
-        static void SendAll(GameObject _target, string _method, object _argument)
+        /// <summary>
+        /// Sends a message to every script on the object.
+        /// </summary>
+        internal static void SendAll(GameObject _target, string _method, object _argument)
         {
             foreach (var component in _target.components.ToArray())
                 if (component is MonoBehaviour) Send(component, _method, _argument);

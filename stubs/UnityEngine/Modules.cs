@@ -162,8 +162,7 @@ namespace UnityEngine
             while (enabled && nextEvent < events.Length && events[nextEvent].time <= clipTime + 0.0001f)
             {
                 var fired = events[nextEvent++];
-                foreach (var component in gameObject.components.ToArray())
-                    if (component is MonoBehaviour) Engine.Send(component, fired.method, fired.argument);
+                Engine.SendAll(gameObject, fired.method, fired.argument);
             }
         }
     }
