@@ -168,12 +168,10 @@ public class GameManager : MonoBehaviour
         {
             case GameState.AlienGame:
                 player1.canMove = true;
-                menuManager.actionButton[0].interactable = true;
                 menuManager.actionButton[0].gameObject.SetActive(true);
                 break;
             case GameState.AstronautGame:
                 player2.canMove = true;
-                menuManager.actionButton[1].interactable = true;
                 menuManager.actionButton[1].gameObject.SetActive(true);
                 break;
         }

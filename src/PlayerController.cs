@@ -70,17 +70,17 @@ public class PlayerController : MonoBehaviour
 				}
 			}
 
-			if (anim.GetInteger("LateralWalk") == 0)
-			{
-				anim.SetInteger("LastDir", lastDir);
-				anim.SetInteger("VerticalWalk", (int)axisY);
-			}
-
-
 			if (anim.GetInteger("VerticalWalk") == 0)
 			{
 				anim.SetInteger("LastDir", lastDir);
 				anim.SetInteger("LateralWalk", (int)axisX);
+			}
+
+
+			if (anim.GetInteger("LateralWalk") == 0)
+			{
+				anim.SetInteger("LastDir", lastDir);
+				anim.SetInteger("VerticalWalk", (int)axisY);
 			}
 
 		}

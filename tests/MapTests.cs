@@ -44,6 +44,10 @@ public class MapTests
         Assert.Contains("<right held>", Play.Do("hold right"));
         Assert.Contains("alien at 2,5 facing right", Play.Do("release", "wait 0.3"));
         Assert.Contains("alien at 1,5 facing left", Play.Step("left"));
+        // Right and down held together: X wins on every step, and the walk shown is lateral.
+        (Game.player1.axisX, Game.player1.axisY) = (1, -1);
+        Assert.Contains("alien at 10,5", Play.Do("wait 2"));
+        Assert.Equal((1, 0), (Game.player1.anim.GetInteger("LateralWalk"), Game.player1.anim.GetInteger("VerticalWalk")));
     }
 
     [Fact]
@@ -55,7 +59,8 @@ public class MapTests
         Assert.Contains("[alienAction off]", Play.Do("tap alienAction", "tap alienAction", "tap alienAction"));
         var data = PlayerDataManager.instance;
         Assert.Equal((0, 3), (data.currentEggs[0], data.scorePlayer[0]));
-        Play.Do("wait 10", "tap Start", "tap faster", "wait 3", "tap astronautAction");
+        Assert.Contains("[astronautAction off]", Play.Do("wait 10", "tap Start", "tap faster", "wait 3"));
+        Play.Do("tap astronautAction");
         Assert.Equal((0, 0), (data.currentEggs[1], data.scorePlayer[1]));
         Play.Step("up", 4);
         Assert.Contains("[astronautAction]", Play.Step("left"));
