@@ -105,7 +105,7 @@ public class GameMenuManager : MonoBehaviour
     {
         this.astronaut = (astronautType)_index;
         
-        this.GetComponent<GameManager>().player2.GetComponent<AstronautController>().astronaut = this.GetComponent<GameMenuManager>().astronaut;
+        this.GetComponent<GameManager>().player2.GetComponent<AstronautController>().astronaut = this.astronaut;
         this.GetComponent<GameManager>().player2.GetComponent<AstronautController>().GetShield();
  
         GetComponent<GameManager>().canContinue = true;

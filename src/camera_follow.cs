@@ -25,7 +25,7 @@ public class camera_follow : MonoBehaviour
         followTarget[1] = astronaut;
         target = 0;
         cameraZ = transform.position.z;
-        camera = GetComponent<UnityEngine.Camera>();
+        camera = GetComponent<Camera>();
     }
 
 
