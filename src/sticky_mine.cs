@@ -47,7 +47,7 @@ public class sticky_mine : MonoBehaviour
         
         if (speedDownCoroutine == null)
         {
-            speedDownCoroutine = StartCoroutine(MyCoroutine(_stickyAnim));
+            speedDownCoroutine = StartCoroutine(CO_Freeze(_stickyAnim));
         }
 
         else
@@ -61,7 +61,7 @@ public class sticky_mine : MonoBehaviour
     /// The freeze acts on the assigned astronaut field, not on the collider's object. After
     /// freezeTime seconds, movement is restored and the mine removes itself.
     /// </summary>
-    IEnumerator MyCoroutine(GameObject _stickyAnim)
+    IEnumerator CO_Freeze(GameObject _stickyAnim)
     {
         astronaut.GetComponent<PlayerController>().canMove = false;
         _stickyAnim.SetActive(true);
