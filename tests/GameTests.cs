@@ -10,14 +10,14 @@ public class GameTests
     static void PlayOneRound() => Play.Do("tap Start", "wait 8.7", "tap Start", "tap faster", "wait 3", "tap astronautAction", "wait 5");
 
     [Fact]
-    public void G1_StartPanelShowsTheAlienThenTheAstronaut()
+    public void StartPanelShowsTheAlienThenTheAstronaut()
     {
         Assert.Contains("Start panel: (alien image) player \"Ana\" round \"Round 1\" [Start]", Play.Game());
         Assert.Contains("Start panel: (astronaut image) player \"Bo\" round \"Round 1\" [Start]", Play.Do("tap Start", "wait 8.7"));
     }
 
     [Fact]
-    public void G2_StartShowsOnlyTheSideToPlayAndCountsDownWhileASecondTapStartsNothing()
+    public void StartShowsOnlyTheSideToPlayAndCountsDownWhileASecondTapStartsNothing()
     {
         Play.Game();
         var screen = Play.Do("tap Start", "tap Start");
@@ -36,7 +36,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G3_TheCountdownWaitsForTheUpgradeThatSetsTheAstronautsType()
+    public void TheCountdownWaitsForTheUpgradeThatSetsTheAstronautsType()
     {
         Play.Game();
         var screen = Play.Do("tap Start", "wait 8.7", "tap Start", "wait 5");
@@ -49,7 +49,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G4_AtTimeZeroThePlayerStopsTheEggsPassAndTheScoresShow()
+    public void AtTimeZeroThePlayerStopsTheEggsPassAndTheScoresShow()
     {
         Play.Game();
         Assert.Contains("timer \"3\"", Play.Do("tap Start", "wait 3", "tap alienAction", "wait 2"));
@@ -63,7 +63,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G5_AfterTheLastRoundTheFinalPanelNamesTheWinnerAndPauseShowsIt()
+    public void AfterTheLastRoundTheFinalPanelNamesTheWinnerAndPauseShowsIt()
     {
         Play.Game();
         PlayOneRound();
@@ -73,7 +73,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G6_RetryResetsSwapExchangesTheNamesAndMenuKeepsNamesAndRules()
+    public void RetryResetsSwapExchangesTheNamesAndMenuKeepsNamesAndRules()
     {
         Play.Game();
         PlayOneRound();

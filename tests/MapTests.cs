@@ -36,7 +36,7 @@ public class MapTests
     }
 
     [Fact]
-    public void P1_AnArrowMovesTileByTileFacingTheWayButNotIntoAWall()
+    public void AnArrowMovesTileByTileFacingTheWayButNotIntoAWall()
     {
         Play.Game(1, 30);
         Play.Do("tap Start", "wait 3");
@@ -51,7 +51,7 @@ public class MapTests
     }
 
     [Fact]
-    public void P2_EggsAreLaidFromTheStockAndARivalsEggIsBroken()
+    public void EggsAreLaidFromTheStockAndARivalsEggIsBroken()
     {
         Play.Game(1, 10);
         Play.Do("tap Start", "wait 3");
@@ -70,7 +70,7 @@ public class MapTests
     }
 
     [Fact]
-    public void P3_VoxGivesTheAlienATrapAndTheAstronautTime()
+    public void VoxGivesTheAlienATrapAndTheAstronautTime()
     {
         Play.Game(1, 10);
         Play.Do("tap Start", "wait 3");
@@ -85,7 +85,7 @@ public class MapTests
     }
 
     [Fact]
-    public void P4_TrapsArePlacedOnTheAliensTileAndShowOnlyInItsTurns()
+    public void TrapsArePlacedOnTheAliensTileAndShowOnlyInItsTurns()
     {
         Play.Game(2, 10);
         Play.Do("tap Start", "wait 3", "tap trap");
@@ -108,7 +108,7 @@ public class MapTests
     }
 
     [Fact]
-    public void P5_TrapsSpringOnAnAstronautWithoutAShield()
+    public void TrapsSpringOnAnAstronautWithoutAShield()
     {
         LayTraps();
         Play.Do("tap Start", "tap faster", "wait 3");
@@ -123,7 +123,7 @@ public class MapTests
     }
 
     [Fact]
-    public void P6_TheCameraFollowsTheSideThatPlays()
+    public void TheCameraFollowsTheSideThatPlays()
     {
         Play.Game();
         Play.Do("tap Start", "wait 3");

@@ -3,7 +3,7 @@ using Xunit;
 public class MenuTests
 {
     [Fact]
-    public void M1_SlidersStartAtTheRulesAndAMoveStoresIt()
+    public void SlidersStartAtTheRulesAndAMoveStoresIt()
     {
         Program.Start();
         Assert.Contains("Rounds \"3\" rounds=3 Time \"60\" time=60 Eggs \"7\" eggs=7 Traps \"3\" traps=3", Program.Do("slide eggs 7"));
@@ -11,7 +11,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_NamesAreStoredFromEitherFieldAndPlayNeedsBoth()
+    public void NamesAreStoredFromEitherFieldAndPlayNeedsBoth()
     {
         Program.Start();
         Assert.Contains("[Play off]", Play.Do("type name1 Ana"));
@@ -22,7 +22,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M3_PlaySoundsOpensTheTransitionAndLoadsTheGameOnceASecondLater()
+    public void PlaySoundsOpensTheTransitionAndLoadsTheGameOnceASecondLater()
     {
         Play.Menu();
         var data = PlayerDataManager.instance;
@@ -35,7 +35,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_EachSceneLoopsItsFirstClip()
+    public void EachSceneLoopsItsFirstClip()
     {
         Program.Start();
         Assert.Contains("music: menu theme (loop)", Program.Screen());
